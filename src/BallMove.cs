@@ -685,8 +685,9 @@ public class BallMove : MonoBehaviour
             hitGameObjPos = (hit.transform.position - dir);
 
             // If the ball already sits directly in front of the wall in this direction, every tile
-            // is painted through btn_Tip.
-            if ((hit.transform.position - transform.position - dir) == Vector3.zero)
+            // is painted through btn_Tip. Heights are left out: the walls stand lower than the ball,
+            // which bounces while idle.
+            if (new Vector3(hitGameObjPos.x, transform.position.y, hitGameObjPos.z) == transform.position)
             {
                 btn_Tip();
             }

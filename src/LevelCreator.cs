@@ -25,6 +25,7 @@ public class LevelCreator : MonoBehaviour {
 
 
         createLeve();
+        Instantiate(PlayerPrefab).transform.position = GameObject.FindWithTag("Playerpos").transform.position;
         yield return new WaitForEndOfFrame();
 
     }

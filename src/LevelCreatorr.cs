@@ -100,6 +100,7 @@ public class LevelCreatorr : MonoBehaviour
             if (this.transform.GetChild(i).gameObject.activeSelf == false)
             {
                 DestroyImmediate(this.transform.GetChild(i).gameObject);
+                i--; // the next child has moved up into index i
             }
         }
     
@@ -132,6 +133,7 @@ public class LevelCreatorr : MonoBehaviour
             if (this.transform.GetChild(i).gameObject.activeSelf == false)
             {
                 DestroyImmediate(this.transform.GetChild(i).gameObject);
+                i--; // the next child has moved up into index i
             }
         }
 

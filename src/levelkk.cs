@@ -117,6 +117,7 @@ public GameManager_QQCMG gameManagerQQCMG;
             if (this.transform.parent.transform.GetChild(i).gameObject.activeSelf == false)
             {
                 DestroyImmediate(this.transform.parent.transform.GetChild(i).gameObject);
+                i--; // the next child has moved up into index i
             }
         }
         // Puts this object back at the end, behind the cubes added above.
@@ -158,6 +159,7 @@ public GameManager_QQCMG gameManagerQQCMG;
             if (this.transform.parent.transform.GetChild(i).gameObject.activeSelf == false)
             {
                 DestroyImmediate(this.transform.parent.transform.GetChild(i).gameObject);
+                i--; // the next child has moved up into index i
             }
         }
         transform.SetAsLastSibling();
