@@ -151,7 +151,15 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static float Lerp(float from, float to, float part) => from + (to - from) * part;
+        /// <summary>A tween of one float, from its value as it stands when the tween starts to endValue.</summary>
+        static Tweener To(Func<float> get, Action<float> set, float endValue, float duration)
+        {
+            return new Tweener(duration, () =>
+            {
+                float from = get();
+                return part => set(from + (endValue - from) * part);
+            });
+        }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping)
         {
@@ -159,15 +167,6 @@ namespace DG.Tweening
             {
                 Vector3 from = target.position;
                 return part => target.position = Vector3.Lerp(from, endValue, part);
-            });
-        }
-
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(duration, () =>
-            {
-                float from = target.position.y;
-                return part => target.position = new Vector3(target.position.x, Lerp(from, endValue, part), target.position.z);
             });
         }
 
@@ -180,22 +179,13 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(duration, () =>
-            {
-                float from = target.localPosition.x;
-                return part => target.localPosition.x = Lerp(from, endValue, part);
-            });
-        }
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
+            To(() => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue, duration);
 
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(duration, () =>
-            {
-                float from = target.localPosition.z;
-                return part => target.localPosition.z = Lerp(from, endValue, part);
-            });
-        }
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) =>
+            To(() => target.localPosition.x, x => target.localPosition.x = x, endValue, duration);
+
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration) =>
+            To(() => target.localPosition.z, z => target.localPosition.z = z, endValue, duration);
     }
 }
