@@ -275,22 +275,22 @@ public class BallMove : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.A) && !ismoving)
             {
-                LeanTween.cancel(gameObject);
+                CancelBallPingPong();
                 StartCoroutine(Move(Vector3.left));
             }
             if (Input.GetKeyDown(KeyCode.D) && !ismoving)
             {
-                LeanTween.cancel(gameObject);
+                CancelBallPingPong();
                 StartCoroutine(Move(Vector3.right));
             }
             if (Input.GetKeyDown(KeyCode.W) && !ismoving)
             {
-                LeanTween.cancel(gameObject);
+                CancelBallPingPong();
                 StartCoroutine(Move(Vector3.forward));
             }
             if (Input.GetKeyDown(KeyCode.S) && !ismoving)
             {
-                LeanTween.cancel(gameObject);
+                CancelBallPingPong();
                 StartCoroutine(Move(Vector3.back));
             }
         }
@@ -412,7 +412,7 @@ public class BallMove : MonoBehaviour
               new Vector3(0.5f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
-              new Vector3(1, 1, 1), hitTimeInterval));
+              new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
             mySequence2.Append(

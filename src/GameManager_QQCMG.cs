@@ -89,11 +89,11 @@ public class GameManager_QQCMG : MonoBehaviour
         // needs at least five entries in matching order.
         ColorForLevel = new Color[]
             {
-            new Color(241f/225f, 100f/255f, 3/255f),
-            new Color(160/225f, 0, 229/255f),
-            new Color(3f/225f, 130/255f, 241f/255f),
+            new Color(241f/255f, 100f/255f, 3/255f),
+            new Color(160/255f, 0, 229/255f),
+            new Color(3f/255f, 130/255f, 241f/255f),
             new Color(85/255f, 200/255f, 7/255f),
-            new Color(221/225f, 0,15/255f)
+            new Color(221/255f, 0,15/255f)
 
             };
         // One index is used for both colour and trail, so the two always match.

@@ -94,9 +94,8 @@ public class LevelCreator : MonoBehaviour {
 
     string[] readLevelText()
     {
-        // Only the running platform's line ending is removed. Any other line-break characters stay
-        // inside the rows.
-        string text = ass.text.Replace(Environment.NewLine, string.Empty);
+        // Line endings of any platform are removed.
+        string text = ass.text.Replace("\r", string.Empty).Replace("\n", string.Empty);
         return text.Split('-');
 
     }

@@ -129,8 +129,7 @@ public GameManager_QQCMG gameManagerQQCMG;
     public void DrawARow(GameObject obj1, GameObject obj2)
     {
         transform.SetAsLastSibling();
-        // No -1 here, so this object itself is also checked against the row.
-        int count = this.transform.parent.transform.childCount;
+        int count = this.transform.parent.transform.childCount - 1;
         for (int i = 0; i < count; i++)
         {
 

@@ -209,7 +209,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET of its URL; a coroutine that yields it waits until it is done.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task download;
@@ -239,6 +239,11 @@ namespace UnityEngine
         public string text => Encoding.UTF8.GetString(bytes);
 
         public Texture2D texture => new Texture2D(bytes);
+
+        /// <summary>Nothing native is held here to free.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>Holds the downloaded bytes: nothing is decoded, as there is no renderer.</summary>

@@ -65,35 +65,35 @@ public class DataTests : SceneTest
     }
 
     [Fact]
-    public void HttpGetHandsOnParsedJsonAndNothingOnAnError()
+    public void HttpGetHandsOnParsedJsonAndNullOnAnError()
     {
         string url = Serve(2, path => path == "/level" ? (200, Encoding.UTF8.GetBytes("{\"level\": 3, \"name\": \"one\"}")) : (404, new byte[0]));
         WebManager web = Web();
-        JsonData data = null;
-        int calls = 0;
+        JsonData data = null, failed = new JsonData();
 
-        // The server answers in turn: by the time the level comes, the failure is in too.
-        web.httpGet(url + "missing", reply => calls++);
+        web.httpGet(url + "missing", reply => failed = reply);
         web.httpGet(url + "level", reply => data = reply);
-        RunUntil(() => data != null);
-        RunUntil(() => false, 200);
+        RunUntil(() => data != null && failed == null);
 
         Assert.Equal(3, (int)data["level"]);
         Assert.Equal("one", (string)data["name"]);
-        Assert.Equal(0, calls);
+        Assert.Null(failed);
     }
 
     [Fact]
-    public void LoadUrlImgHandsOnTheDownloadedTexture()
+    public void LoadUrlImgHandsOnTheDownloadedTextureAndNullOnAnError()
     {
         byte[] image = { 137, 80, 78, 71, 1, 2, 3 };
-        string url = Serve(1, path => (200, image));
+        string url = Serve(2, path => path == "/image.png" ? (200, image) : (404, new byte[0]));
         WebManager web = Web();
-        Texture2D texture = null;
+        Texture2D texture = null, failed = null;
+        bool answered = false;
 
+        web.loadURLImg(url + "missing.png", loaded => (failed, answered) = (loaded, true));
         web.loadURLImg(url + "image.png", loaded => texture = loaded);
-        RunUntil(() => texture != null);
+        RunUntil(() => texture != null && answered);
 
         Assert.Equal(image, texture.GetRawTextureData());
+        Assert.Null(failed);
     }
 }

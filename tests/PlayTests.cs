@@ -14,7 +14,7 @@ public class PlayTests : SceneTest
     [Fact]
     public void LevelTextLaysWallsAndTilesWithTheBallOnTheStartTile()
     {
-        var scene = new LevelScene("1", Level);
+        var scene = new LevelScene("1", Level.Replace("\n", "\r\n"));
 
         Assert.Equal(21, scene.level.Cast<Transform>().Count(cell => cell.GetComponent<BoxCollider>() != null));
         Assert.Equal(9, Game.Gobj.Count);

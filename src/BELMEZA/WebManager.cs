@@ -37,7 +37,7 @@ namespace BELMEZA
         {
             UnityEngine.Debug.Log("aaaaaaaaaaaaaaaa");
             
-             WWW www = new WWW(url);
+             using WWW www = new WWW(url);
             UnityEngine.Debug.Log("bbbbbbbbbbbbbbbb");
             yield return www;
             UnityEngine.Debug.Log("cccccccccccccccc");
@@ -45,8 +45,9 @@ namespace BELMEZA
             {
                 UnityEngine.Debug.Log("eeeeeeeeeeeeeeeeeeee");
                 UnityEngine.Debug.Log(www.error);
+                finishFun(null);
             }
-            if (www.isDone)
+            else if (www.isDone)
             {
                 UnityEngine.Debug.Log("ddddddddddddddddd");
 
@@ -66,14 +67,15 @@ namespace BELMEZA
 
         IEnumerator httpFun(string url, EventCallback callback)
         {
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
 
 
             yield return www;
 
             if (www.error != null)
             {
-                // A failed request never invokes the callback, so callers get no signal.
+                // A failed request hands on null, so callers learn of it.
+                callback(null);
                 yield break;
             }
             // Reply text that is not valid JSON throws here, and the callback is skipped.
