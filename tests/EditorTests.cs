@@ -30,7 +30,6 @@ public class EditorTests : SceneTest
         // The tool standing on the row that it carves is left as it is.
         scene.editor.transform.position = new Vector3(2.5f, 0, -2);
         scene.editor.DrawARow(scene.At(2, -2), scene.At(3, -2));
-        scene.editor.transform.position = new Vector3(-2, -0.25f, 2);
 
         Assert.StartsWith(string.Join("\n", "  z\\x 0123456", "   0  #######", "  -1  #.###.#", "  -2  #...#.#", "  -3  #.#####", "  -4  ##...##", "  -5  #######"), scene.Board().Replace("\r", ""));
         // The walls that were carved are gone, none left behind inactive.
