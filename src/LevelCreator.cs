@@ -70,16 +70,16 @@ public class LevelCreator : MonoBehaviour {
       
         if (type == 1)
         {
-            newtile = Instantiate(WallPrefab) as GameObject;
+            newtile = Instantiate(WallPrefab);
         }
 
         if (type == 2)
         {
-            newtile = Instantiate(ColorPrefab) as GameObject;
+            newtile = Instantiate(ColorPrefab);
         }
         if (type == 3)
         {
-            newtile = Instantiate(ColorPrefab) as GameObject;
+            newtile = Instantiate(ColorPrefab);
             newtile.tag = "Playerpos";
         }
 

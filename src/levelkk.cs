@@ -28,16 +28,16 @@ public GameManager_QQCMG gameManagerQQCMG;
 
         if (type == 1)
         {
-            newtile = Instantiate(WallPrefab) as GameObject;
+            newtile = Instantiate(WallPrefab);
         }
 
         if (type == 2)
         {
-            newtile = Instantiate(ColorPrefab) as GameObject;
+            newtile = Instantiate(ColorPrefab);
         }
         if (type == 3)
         {
-            newtile = Instantiate(ColorPrefab) as GameObject;
+            newtile = Instantiate(ColorPrefab);
             newtile.tag = "Playerpos";
         }
 
@@ -50,7 +50,7 @@ public GameManager_QQCMG gameManagerQQCMG;
     }
     public void CreatePlayer(GameObject obj)
     {
-        GameObject player = Instantiate(PlayerPrefab) as GameObject;
+        GameObject player = Instantiate(PlayerPrefab);
         // The ball sits at the tile height of -0.25, and the name "Ball" is what later lookups by
         // name would find.
         player.transform.position = new Vector3(obj.transform.position.x, -0.25f, obj.transform.position.z);
