@@ -163,8 +163,7 @@ public class GameManager_QQCMG : MonoBehaviour
         int[]  values = new int[] { };
         foreach (Transform item in transform)
         {
-            List<int> pastList = new List<int>();
-            pastList = values.ToList();
+            List<int> pastList = values.ToList();
             pastList.Add((int)-item.transform.localPosition.z);
             values = pastList.ToArray();
 
@@ -181,7 +180,7 @@ public class GameManager_QQCMG : MonoBehaviour
     /// </summary>
     void CreateSpotLight()
     {
-        GameObject spotLight = Instantiate(FindObjectOfType<PrefabManager_QQCMG>().spotLightPreb);
+        Instantiate(FindObjectOfType<PrefabManager_QQCMG>().spotLightPreb);
 
     }
 
