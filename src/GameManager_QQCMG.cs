@@ -251,9 +251,9 @@ public class GameManager_QQCMG : MonoBehaviour
         for (int i = 0; i < Gobj.Count; i++)
         { //改变路的颜色
             Gobj[i].transform.GetChild(0).gameObject.AddComponent<BoxCollider>();
-            BoxCollider boxColider = Gobj[i].transform.GetChild(0).gameObject.GetComponent<BoxCollider>();
-            boxColider.size = new Vector3(0.5f, 1.5f, 0.5f);
-            boxColider.isTrigger = true;
+            BoxCollider boxCollider = Gobj[i].transform.GetChild(0).gameObject.GetComponent<BoxCollider>();
+            boxCollider.size = new Vector3(0.5f, 1.5f, 0.5f);
+            boxCollider.isTrigger = true;
             Gobj[i].transform.GetChild(0).GetComponent<MeshRenderer>().material.color = new Color(0.4952f, 0.615f, 0.6603f, 1);
             pathGameObjects[i] = Gobj[i].transform.GetChild(0).gameObject;
         }

@@ -24,7 +24,7 @@ public class LevelCreator : MonoBehaviour {
        
 
 
-        createLeve();
+        createLevel();
         Instantiate(PlayerPrefab).transform.position = GameObject.FindWithTag("Playerpos").transform.position;
         yield return new WaitForEndOfFrame();
 
@@ -39,7 +39,7 @@ public class LevelCreator : MonoBehaviour {
     /// Rows are separated by '-'. The width comes from the first row, so a shorter later row throws
     /// IndexOutOfRangeException.
     /// </summary>
-    void createLeve()
+    void createLevel()
     {
        
         string[] text = readLevelText();

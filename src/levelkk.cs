@@ -145,9 +145,9 @@ public GameManager_QQCMG gameManagerQQCMG;
             else if (Mathf.Abs(transform.parent.transform.GetChild(i).transform.position.z - obj1.transform.position.z) <= 0.1f && transform.parent.transform.GetChild(i).transform.position.x >= obj1.transform.position.x && transform.parent.transform.GetChild(i).transform.position.x <= obj2.transform.position.x)
             {
 
-                GameObject Cube1 = Instantiate(ColorPrefab);
-                Cube1.transform.position = transform.parent.transform.GetChild(i).transform.position;
-                Cube1.transform.SetParent(transform.parent.transform);
+                GameObject Cube = Instantiate(ColorPrefab);
+                Cube.transform.position = transform.parent.transform.GetChild(i).transform.position;
+                Cube.transform.SetParent(transform.parent.transform);
                 transform.parent.transform.GetChild(i).gameObject.SetActive(false);
 
             }

@@ -30,10 +30,10 @@ namespace BELMEZA
         {
             UnityEngine.Debug.Log(url);
             UnityEngine.Debug.Log(finishFun);
-            StartCoroutine(loadImgaaa(url, finishFun));  
+            StartCoroutine(loadImg(url, finishFun));  
         }
 
-        IEnumerator loadImgaaa(string url, FairyGUI.GLoader.BeginLoad finishFun)
+        IEnumerator loadImg(string url, FairyGUI.GLoader.BeginLoad finishFun)
         {
             UnityEngine.Debug.Log("aaaaaaaaaaaaaaaa");
             
