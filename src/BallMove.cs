@@ -94,7 +94,7 @@ public class BallMove : MonoBehaviour
         {
 
             CancelBallPingPong();
-            moveCor = Move1(Vector3.left);
+            moveCor = MoveToWall(Vector3.left);
 
             StartCoroutine(moveCor);
         }
@@ -112,7 +112,7 @@ public class BallMove : MonoBehaviour
         {
 
             CancelBallPingPong();
-            moveCor = Move1(Vector3.right);
+            moveCor = MoveToWall(Vector3.right);
             StartCoroutine(moveCor);
         }
     }
@@ -135,7 +135,7 @@ public class BallMove : MonoBehaviour
 		{
 
             CancelBallPingPong();
-            moveCor = Move1(Vector3.forward);
+            moveCor = MoveToWall(Vector3.forward);
 
             StartCoroutine(moveCor);
         }
@@ -153,7 +153,7 @@ public class BallMove : MonoBehaviour
 
 
             CancelBallPingPong();
-            moveCor = Move1(Vector3.back);
+            moveCor = MoveToWall(Vector3.back);
 
             StartCoroutine(moveCor);
         }
@@ -706,7 +706,7 @@ public class BallMove : MonoBehaviour
     /// Main slide used by the on-screen direction methods. It sets ismoving for the slide's
     /// duration, which blocks new input.
     /// </summary>
-    IEnumerator Move1(Vector3 dir)
+    IEnumerator MoveToWall(Vector3 dir)
     {
         // Maps the direction to dirType (1 forward, 2 back, 3 left, 4 right), which changeColor
         // uses to pick its scan axis and ordering.
@@ -804,8 +804,8 @@ public class BallMove : MonoBehaviour
     }
     IEnumerator moveCor;
     /// <summary>
-    /// Relies on dirType and hitObjPos being set by Move1 before it is started; with dirType still
-    /// 0 no branch runs and nothing is painted.
+    /// Relies on dirType and hitObjPos being set by MoveToWall before it is started; with dirType
+    /// still 0 no branch runs and nothing is painted.
     /// </summary>
     IEnumerator changeColor()//通过射线碰撞的物体的位置来判断需要变色的色块
     {
