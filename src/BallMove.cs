@@ -33,8 +33,8 @@ public class BallMove : MonoBehaviour
     public bool ismoving;
     public float distacem;
 
-    Vector3 lastMousePos;
-    Vector3 curMousePos;
+    Vector3 lastBallPos;
+    Vector3 curBallPos;
     float stayTime;
     bool isCanPingPong;
     CapsuleCollider capsuleCollider;
@@ -62,15 +62,15 @@ public class BallMove : MonoBehaviour
 
     void Start()
     {
-        GameObject tmep = GameObject.Find("CameraParent");
+        GameObject cameraParent = GameObject.Find("CameraParent");
         // Starting camera height and depth; AfterWin moves the camera again when the level is won.
-        tmep.transform.position = new Vector3(tmep.transform.position.x, 1.5f, -0.2f);
+        cameraParent.transform.position = new Vector3(cameraParent.transform.position.x, 1.5f, -0.2f);
         currnetcolor = FindObjectOfType<GameManager_QQCMG>().currentcolor;
         gameObject.GetComponent<MeshRenderer>().material.SetColor("_Albedotintcolor", currnetcolor);
         ballTail = Instantiate(FindObjectOfType<GameManager_QQCMG>().ballTrail);
         ballTail.transform.SetParent(transform);
         ballTail.transform.localPosition = Vector3.zero;
-        lastMousePos = gameObject.transform.position;
+        lastBallPos = gameObject.transform.position;
         gameObject.transform.localScale = new Vector3(ballOriScale, ballOriScale, ballOriScale);
         // The trail clone is looked up by its instantiated name, so it must keep the default
         // "(Clone)" suffix.
@@ -185,11 +185,11 @@ public class BallMove : MonoBehaviour
     /// </summary>
     void stayTimer()
     {
-        lastMousePos = curMousePos;
-        curMousePos = gameObject.transform.position;
+        lastBallPos = curBallPos;
+        curBallPos = gameObject.transform.position;
 
         // Exact vector equality is used, so even a tiny drift in position resets the timer.
-        if (curMousePos == lastMousePos)
+        if (curBallPos == lastBallPos)
         {
             stayTime += Time.deltaTime;
 
@@ -307,10 +307,10 @@ public class BallMove : MonoBehaviour
     }
     [HideInInspector]
     public Tweener tweener;
-    void judegeScriptState()
+    void judgeScriptState()
     {
-        int kk = FindObjectOfType<GameManager_QQCMG>().Gobj.Count;
-        for (int i = 0; i < kk; i++)
+        int tileCount = FindObjectOfType<GameManager_QQCMG>().Gobj.Count;
+        for (int i = 0; i < tileCount; i++)
         {
             Debug.Log(FindObjectOfType<GameManager_QQCMG>().Gobj[i].transform.GetComponent<Script>().enabled);
         }
@@ -518,14 +518,14 @@ public class BallMove : MonoBehaviour
     void CloseTrail()
     {
 
-        Transform tmep = GameObject.Find(FindObjectOfType<GameManager_QQCMG>().ballTrailName + "(Clone)").transform;
-        if (tmep != null)
+        Transform trail = GameObject.Find(FindObjectOfType<GameManager_QQCMG>().ballTrailName + "(Clone)").transform;
+        if (trail != null)
         {
             // Only children 2 to 4 of the trail clone are toggled; the first two are left as they
             // are.
             for (int i = 2; i < 5; i++)
             {
-                tmep.GetChild(i).gameObject.SetActive(false);
+                trail.GetChild(i).gameObject.SetActive(false);
             }
         }
     }
@@ -533,12 +533,12 @@ public class BallMove : MonoBehaviour
     void OpenTrail()
     {
 
-        Transform tmep = GameObject.Find(FindObjectOfType<GameManager_QQCMG>().ballTrailName + "(Clone)").transform;
-        if (tmep != null)
+        Transform trail = GameObject.Find(FindObjectOfType<GameManager_QQCMG>().ballTrailName + "(Clone)").transform;
+        if (trail != null)
         {
             for (int i = 2; i < 5; i++)
             {
-                tmep.GetChild(i).gameObject.SetActive(true);
+                trail.GetChild(i).gameObject.SetActive(true);
             }
         }
     }
@@ -572,10 +572,10 @@ public class BallMove : MonoBehaviour
 
     public void AfterWin()//移动ui设置
     {
-        GameObject temp = GameObject.Find("GameObject");
-        temp.transform.GetChild(0).transform.localScale = new Vector3(50, temp.transform.GetChild(0).transform.localScale.y, 100);
+        GameObject stage = GameObject.Find("GameObject");
+        stage.transform.GetChild(0).transform.localScale = new Vector3(50, stage.transform.GetChild(0).transform.localScale.y, 100);
 
-        GameObject tmep = GameObject.Find("CameraParent");
+        GameObject cameraParent = GameObject.Find("CameraParent");
 
         Debug.Log("jjjjjjjjjjjjjjjjj");
         Debug.Log("GameManager_QQCMG.maxZPos" + GameManager_QQCMG.maxZPos);
@@ -587,17 +587,17 @@ public class BallMove : MonoBehaviour
             Debug.Log("1111111111111111111111SceneManager.GetActiveScene().buildIndex == 8333" + SceneManager.GetActiveScene().name);
             if (SceneManager.GetActiveScene().name == "82")
             {
-                tmep.transform.position = new Vector3(tmep.transform.position.x, 20f, -18.5f);
+                cameraParent.transform.position = new Vector3(cameraParent.transform.position.x, 20f, -18.5f);
             }
             else if (SceneManager.GetActiveScene().name == "83")
             {
-                tmep.transform.position = new Vector3(tmep.transform.position.x, 20f, -16.8f);
+                cameraParent.transform.position = new Vector3(cameraParent.transform.position.x, 20f, -16.8f);
             }
             else
             {
                 // The camera height and distance scale with maxZPos; for example maxZPos -13 gives
                 // y 36 and z -27.5.
-                tmep.transform.position = new Vector3(tmep.transform.position.x,
+                cameraParent.transform.position = new Vector3(cameraParent.transform.position.x,
                     (-GameManager_QQCMG.maxZPos) * 36f / 13f, GameManager_QQCMG.maxZPos * 27.5f / 13f);
             }
         }
@@ -607,19 +607,19 @@ public class BallMove : MonoBehaviour
             {
                 Debug.Log("SceneManager.GetActiveScene().buildIndex == 82");
                 Debug.Log("kk" + -GameManager_QQCMG.maxZPos);
-                tmep.transform.position = new Vector3(tmep.transform.position.x, 20f, -15f);
+                cameraParent.transform.position = new Vector3(cameraParent.transform.position.x, 20f, -15f);
             }
             else if (SceneManager.GetActiveScene().name == "83")
             {
                 Debug.Log("SceneManager.GetActiveScene().buildIndex == 8333");
-                tmep.transform.position = new Vector3(tmep.transform.position.x, 20f, -12.7f);
+                cameraParent.transform.position = new Vector3(cameraParent.transform.position.x, 20f, -12.7f);
             }
             else
             {
                 Debug.Log("GameManager_QQCMG.maxZPos" + GameManager_QQCMG.maxZPos);
                 // On wider screens the same idea uses different factors: maxZPos -13 gives y 26
                 // and z -16.5.
-                tmep.transform.position = new Vector3(tmep.transform.position.x, -GameManager_QQCMG.maxZPos * 2, GameManager_QQCMG.maxZPos * 16.5f / 13f);
+                cameraParent.transform.position = new Vector3(cameraParent.transform.position.x, -GameManager_QQCMG.maxZPos * 2, GameManager_QQCMG.maxZPos * 16.5f / 13f);
             }
         }
 
@@ -766,7 +766,7 @@ public class BallMove : MonoBehaviour
         transform.position = m;
     }
 
-    void JudegeUsed(GameObject obj)
+    void JudgeUsed(GameObject obj)
     {
 
         // The Used flag on the parent Script makes painting idempotent: a tile crossed twice is
@@ -830,7 +830,7 @@ public class BallMove : MonoBehaviour
                     }
                 }
             }
-            // Ascending z order paints tiles from the ball forward; JudegeUsed runs once per tile
+            // Ascending z order paints tiles from the ball forward; JudgeUsed runs once per tile
             // with a colorDelay pause before each.
             pathObjs.Sort(delegate (GameObject x, GameObject y)
             {
@@ -844,7 +844,7 @@ public class BallMove : MonoBehaviour
             for (int i = 0; i < objs.Length; i++)
             {
                 yield return new WaitForSeconds(colorDelay);
-                JudegeUsed(objs[i]);
+                JudgeUsed(objs[i]);
 
             }
 
@@ -873,7 +873,7 @@ public class BallMove : MonoBehaviour
             for (int i = 0; i < objs.Length; i++)
             {
                 yield return new WaitForSeconds(colorDelay);
-                JudegeUsed(objs[i]);
+                JudgeUsed(objs[i]);
 
             }
         }
@@ -903,7 +903,7 @@ public class BallMove : MonoBehaviour
             for (int i = 0; i < objs.Length; i++)
             {
                 yield return new WaitForSeconds(colorDelay);
-                JudegeUsed(objs[i]);
+                JudgeUsed(objs[i]);
 
             }
         }
@@ -932,7 +932,7 @@ public class BallMove : MonoBehaviour
             for (int i = 0; i < objs.Length; i++)
             {
                 yield return new WaitForSeconds(colorDelay);
-                JudegeUsed(objs[i]);
+                JudgeUsed(objs[i]);
 
             }
         }
