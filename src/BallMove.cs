@@ -507,7 +507,7 @@ public class BallMove : MonoBehaviour
             // The bounce loops forever between heights 0.9 and -0.25 until CancelBallPingPong
             // clears all tweens.
             mySequence2.Append(transform.DOMoveY(0.9f, ballScaleUp)).Append(
-             transform.DOMoveY(-0.25f, 0.3f)).SetEase(Ease.Linear).SetLoops(-1);
+             transform.DOMoveY(-0.25f, ballScaleUp)).SetEase(Ease.Linear).SetLoops(-1);
 
             // The trail effect children are hidden during the idle bounce and turned back on in
             // OpenTrail when the next slide begins.
@@ -565,7 +565,7 @@ public class BallMove : MonoBehaviour
         Sequence mySequence2 = DOTween.Sequence();
 
         mySequence2.Append(transform.DOMoveY(0.9f, ballScaleUp)).Append(
-         transform.DOMoveY(-0.25f, 0.3f)).SetEase(Ease.Linear).SetLoops(-1);
+         transform.DOMoveY(-0.25f, ballScaleUp)).SetEase(Ease.Linear).SetLoops(-1);
 
         CloseTrail();
     }

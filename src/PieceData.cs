@@ -29,7 +29,7 @@ public class PieceData : ScriptableObject
     /// Indexed as cells[x].row[y], so it needs gridXSize rows of at least newYSixeOFArray ints. A
     /// new asset's newYSixeOFArray is 0, which gives an empty second dimension.
     /// </summary>
-    public CellRow[] cells = new CellRow[3];
+    public CellRow[] cells = new CellRow[defaultXGridSize];
 
     public int[,] GetCells()
     {
