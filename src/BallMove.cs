@@ -367,11 +367,11 @@ public class BallMove : MonoBehaviour
         // Remembered so the direction methods can ignore a repeat of the same direction.
         lastMovePos = dir;
 
-        Sequence mySequence = DOTween.Sequence();
+        Sequence scaleSequence = DOTween.Sequence();
 
-        Sequence mySequence1 = DOTween.Sequence();
+        Sequence childScaleSequence = DOTween.Sequence();
 
-        Sequence mySequence2 = DOTween.Sequence();
+        Sequence moveSequence = DOTween.Sequence();
 
 
 
@@ -379,21 +379,21 @@ public class BallMove : MonoBehaviour
         if (dir == Vector3.left)
         {
 
-            mySequence.
+            scaleSequence.
             Append(gameObject.transform.DOScale(new Vector3(0.5f, ballOriScale, ballOriScale), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
-            mySequence1.Append(gameObject.transform.GetChild(0).transform.DOScale(
+            childScaleSequence.Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(0.5f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
-            mySequence2.Append(
+            moveSequence.Append(
            gameObject.transform.DOLocalMoveX(temp.x - 0.32f, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveX(temp.x, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveX(temp.x - 0.08f, hitTimeInterval)).Append(
@@ -401,21 +401,21 @@ public class BallMove : MonoBehaviour
         }
         if (dir == Vector3.right)
         {
-            mySequence.
+            scaleSequence.
            Append(gameObject.transform.DOScale(new Vector3(0.5f, ballOriScale, ballOriScale), hitTimeInterval)).
            Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).
            Append(gameObject.transform.DOScale(new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).
            Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
-            mySequence1.Append(gameObject.transform.GetChild(0).transform.DOScale(
+            childScaleSequence.Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(0.5f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(0.8f, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
-            mySequence2.Append(
+            moveSequence.Append(
            gameObject.transform.DOLocalMoveX(temp.x + 0.4f, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveX(temp.x, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveX(temp.x + 0.08f, hitTimeInterval)).Append(
@@ -424,7 +424,7 @@ public class BallMove : MonoBehaviour
         if (dir == Vector3.forward)
         {
 
-            mySequence.
+            scaleSequence.
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, 0.5f), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, 0.8f), hitTimeInterval)).
@@ -433,14 +433,14 @@ public class BallMove : MonoBehaviour
 
 
 
-            mySequence1.Append(gameObject.transform.GetChild(0).transform.DOScale(
+            childScaleSequence.Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, 0.5f, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, 0.8f, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
-            mySequence2.Append(
+            moveSequence.Append(
            gameObject.transform.DOLocalMoveZ(temp.z + 0.4f, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveZ(temp.z, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveZ(temp.z + 0.08f, hitTimeInterval)).Append(
@@ -449,7 +449,7 @@ public class BallMove : MonoBehaviour
         if (dir == Vector3.back)
         {
 
-            mySequence.
+            scaleSequence.
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, 0.5f), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale, ballOriScale, 0.8f), hitTimeInterval)).
@@ -458,14 +458,14 @@ public class BallMove : MonoBehaviour
 
 
 
-            mySequence1.Append(gameObject.transform.GetChild(0).transform.DOScale(
+            childScaleSequence.Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, 0.5f, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, 0.8f, ballOriScale), hitTimeInterval)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale, ballOriScale, ballOriScale), hitTimeInterval));
 
 
-            mySequence2.Append(
+            moveSequence.Append(
            gameObject.transform.DOLocalMoveZ(temp.z - 0.32f, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveZ(temp.z, hitTimeInterval)).Append(
            gameObject.transform.DOLocalMoveZ(temp.z - 0.08f, hitTimeInterval)).Append(
@@ -485,28 +485,28 @@ public class BallMove : MonoBehaviour
         }
         else
         {
-            Sequence mySequence = DOTween.Sequence();
+            Sequence scaleSequence = DOTween.Sequence();
 
-            Sequence mySequence1 = DOTween.Sequence();
+            Sequence childScaleSequence = DOTween.Sequence();
 
 
-            mySequence.
+            scaleSequence.
             Append(gameObject.transform.DOScale(new Vector3(ballOriScale + 0.2f, 0.5f, ballOriScale + 0.2f), ballScaleUp)).
             Append(gameObject.transform.DOScale(new Vector3(0.8f, ballOriScale + 0.2f, 0.8f), ballScaleUp)).SetLoops(-1);
 
 
-            mySequence1.Append(gameObject.transform.GetChild(0).transform.DOScale(
+            childScaleSequence.Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(ballOriScale + 0.2f, ballOriScale + 0.2f, 0.5f), ballScaleUp)).Append(gameObject.transform.GetChild(0).transform.DOScale(
               new Vector3(0.8f, 0.8f, ballOriScale + 0.2f), ballScaleUp)).SetLoops(-1);
 
 
 
 
-            Sequence mySequence2 = DOTween.Sequence();
+            Sequence moveSequence = DOTween.Sequence();
 
             // The bounce loops forever between heights 0.9 and -0.25 until CancelBallPingPong
             // clears all tweens.
-            mySequence2.Append(transform.DOMoveY(0.9f, ballScaleUp)).Append(
+            moveSequence.Append(transform.DOMoveY(0.9f, ballScaleUp)).Append(
              transform.DOMoveY(-0.25f, ballScaleUp)).SetEase(Ease.Linear).SetLoops(-1);
 
             // The trail effect children are hidden during the idle bounce and turned back on in
@@ -545,26 +545,26 @@ public class BallMove : MonoBehaviour
 
     public void PingPongBall()
     {
-        Sequence mySequence = DOTween.Sequence();
+        Sequence scaleSequence = DOTween.Sequence();
 
-        Sequence mySequence1 = DOTween.Sequence();
+        Sequence childScaleSequence = DOTween.Sequence();
 
 
-        mySequence.
+        scaleSequence.
         Append(gameObject.transform.DOScale(new Vector3(ballOriScale + 0.2f, 0.5f, ballOriScale + 0.2f), ballScaleUp)).
         Append(gameObject.transform.DOScale(new Vector3(0.8f, ballOriScale + 0.2f, 0.8f), ballScaleUp)).SetLoops(-1);
 
 
-        mySequence1.Append(gameObject.transform.GetChild(0).transform.DOScale(
+        childScaleSequence.Append(gameObject.transform.GetChild(0).transform.DOScale(
           new Vector3(ballOriScale + 0.2f, ballOriScale + 0.2f, 0.5f), ballScaleUp)).Append(gameObject.transform.GetChild(0).transform.DOScale(
           new Vector3(0.8f, 0.8f, ballOriScale + 0.2f), ballScaleUp)).SetLoops(-1);
 
 
 
 
-        Sequence mySequence2 = DOTween.Sequence();
+        Sequence moveSequence = DOTween.Sequence();
 
-        mySequence2.Append(transform.DOMoveY(0.9f, ballScaleUp)).Append(
+        moveSequence.Append(transform.DOMoveY(0.9f, ballScaleUp)).Append(
          transform.DOMoveY(-0.25f, ballScaleUp)).SetEase(Ease.Linear).SetLoops(-1);
 
         CloseTrail();
